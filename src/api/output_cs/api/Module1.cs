@@ -9,7 +9,7 @@ using WebApp;
 
 internal partial class Module1
 {
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("libc", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern void* malloc(uint p0);
 
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -19,7 +19,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static extern bool GetPriv(byte* p0, byte* p1, ModsPrivs* p2);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("sde", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern void PutPWS(screen_c* p0);
 
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -71,10 +71,10 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static extern bool dealer_update_salesorder(MMD_struct* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("libc", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern void free(void* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("sde", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static extern bool dealer_list_salesorders(MMD_struct* p0);
 
@@ -103,13 +103,13 @@ internal partial class Module1
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern MMD_struct* rcalc(ushort p0, ushort p1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("sde", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern screen_c* CreatePWS(screen_c* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("sde", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern uint len(byte* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("sde", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern ushort fremod(MMD_struct* p0);
 
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -127,7 +127,7 @@ internal partial class Module1
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern ushort sum_date();
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("sde", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern ulong rlget(MMD_struct* p0, ushort p1, ushort p2);
 
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -177,7 +177,7 @@ internal partial class Module1
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern void* realloc(void* p0, uint p1);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("sde", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern ushort rllin(MMD_struct* p0, ushort p1);
 
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -236,13 +236,13 @@ internal partial class Module1
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern byte* ucs(byte* p0);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("sde", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern MMD_struct* rctmp();
 
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern ulong ixstep(ushort p0, MMD_struct* p1, byte* p2, short p3);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("sde", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern ulong rlput(MMD_struct* p0, ushort p1, ushort p2, ulong p3);
 
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -275,7 +275,7 @@ internal partial class Module1
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern byte* GetSeg(byte* p0, ushort p1, byte p2, byte* p3, ushort p4);
 
-    [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
+    [System.Runtime.InteropServices.DllImport("libc", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern int tolower(int p0);
 
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.StdCall), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
@@ -287,6 +287,7 @@ internal partial class Module1
     [DllImport("", EntryPoint = "", SetLastError = true, ExactSpelling = false, CallingConvention = CallingConvention.Cdecl), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern sbyte* strtok_s(sbyte* p0, sbyte* p1, sbyte** p2);
 
+    [System.Runtime.InteropServices.DllImport("sde")]
     [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig), SuppressUnmanagedCodeSecurity]
     internal unsafe static extern void send_response(uint p0, sbyte* p1);
 
@@ -501,5 +502,26 @@ internal partial class Module1
     {
         IntPtr pwsPtr = new IntPtr((void*)PWS);
         WebServices.WebResponder.Shutdown(new Belrelor.ManagedPWS(pwsPtr, false));
+    }
+
+    internal unsafe static void anz(SalesOrdersService* service, SalesOrderList* salesOrderList, MMD_struct* record)
+    {
+        throw new NotImplementedException();
+    }
+
+    internal unsafe static void apq(rapidjson.dn* document)
+    {
+        free(*(void**)document);
+        *(void**)document = null;
+    }
+
+    internal static void GetConfigInfo()
+    {
+        throw new NotImplementedException();
+    }
+
+    internal static System.Collections.Generic.Dictionary<string, string[]> GatherEntityData()
+    {
+        throw new NotImplementedException();
     }
 }

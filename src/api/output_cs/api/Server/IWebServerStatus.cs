@@ -1,0 +1,9 @@
+using System.Runtime.InteropServices;
+
+namespace Server
+{
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    internal struct IWebServerStatus
+    {
+    }
+}

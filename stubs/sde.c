@@ -2,6 +2,7 @@
    Module1 calls. Built by api.csproj into libsde.so, beside api.dll. */
 #include <stdlib.h>
 #include <string.h>
+#include <sys/socket.h>
 
 #define PWS_SIZE 37692
 
@@ -25,4 +26,16 @@ void PutPWS(void *pws)
 unsigned int len(const char *text)
 {
     return (unsigned int)strlen(text);
+}
+
+/* Sends the whole NUL-terminated text on the socket. */
+void send_response(unsigned int socket, const char *text)
+{
+    size_t left = strlen(text);
+    ssize_t sent;
+    while (left > 0 && (sent = send((int)socket, text, left, 0)) > 0)
+    {
+        text += sent;
+        left -= (size_t)sent;
+    }
 }

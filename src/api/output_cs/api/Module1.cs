@@ -1,5 +1,8 @@
 using std;
 using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Configuration;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -515,13 +518,20 @@ internal partial class Module1
         *(void**)document = null;
     }
 
+    internal static NameValueCollection configInfo;
+
     internal static void GetConfigInfo()
     {
-        throw new NotImplementedException();
+        configInfo = ConfigurationManager.AppSettings;
     }
 
-    internal static System.Collections.Generic.Dictionary<string, string[]> GatherEntityData()
+    internal static Dictionary<string, string[]> GatherEntityData()
     {
-        throw new NotImplementedException();
+        var entities = new Dictionary<string, string[]>();
+        foreach (string entity in configInfo.AllKeys)
+        {
+            entities[MakeValidName(entity)] = Array.ConvertAll(configInfo[entity].Split(','), field => MakeValidName(field.Trim()));
+        }
+        return entities;
     }
 }

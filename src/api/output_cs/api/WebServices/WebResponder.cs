@@ -1,24 +1,50 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
+using System.Web.Script.Serialization;
 using Belrelor;
 
 namespace WebServices
 {
     internal static class WebResponder
     {
+        // The entities served, by name; null while the services are shut down.
+        static volatile Dictionary<string, string[]> entities;
+
         public static void Initialize(Dictionary<string, string[]> entities)
         {
-            throw new NotImplementedException();
+            WebResponder.entities = entities;
         }
 
         public static string ReceiveRequest(ManagedPWS pws, string request)
         {
-            throw new NotImplementedException();
+            Dictionary<string, string[]> served = entities;
+            if (served == null)
+            {
+                return Respond("503 Service Unavailable", "");
+            }
+            string[] requestLine = request.Split('\r', '\n')[0].Split(' ');
+            if (requestLine.Length != 3 || requestLine[0] != "GET" || !requestLine[1].StartsWith("/") || !requestLine[2].StartsWith("HTTP/"))
+            {
+                return Respond("400 Bad Request", "");
+            }
+            string name = requestLine[1].Substring(1);
+            var serializer = new JavaScriptSerializer();
+            if (name.Length == 0)
+            {
+                return Respond("200 OK", serializer.Serialize(served.Keys));
+            }
+            return served.TryGetValue(name, out string[] fields) ? Respond("200 OK", serializer.Serialize(fields)) : Respond("404 Not Found", "");
+        }
+
+        static string Respond(string status, string body)
+        {
+            return $"HTTP/1.1 {status}\r\nContent-Type: application/json\r\nContent-Length: {Encoding.UTF8.GetByteCount(body)}\r\nConnection: close\r\n\r\n{body}";
         }
 
         public static void Shutdown(ManagedPWS pws)
         {
-            throw new NotImplementedException();
+            entities = null;
         }
 
         public static void ShowManagementDialog(ServerStatusWatcher watcher)

@@ -26,10 +26,34 @@ internal static unsafe class Host
         string command;
         while ((command = Console.ReadLine()) != null && command.Trim() != "quit")
         {
+            string[] words = command.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 2 && words[0] == "salesorders")
+            {
+                PrintSalesOrders(ulong.Parse(words[1]));
+            }
         }
         Module1.ShutdownManaged(webPws);
         Module1.DestroyApp(app);
         Console.WriteLine("stopped");
+    }
+
+    static void PrintSalesOrders(ulong dealer)
+    {
+        WebApp.SalesOrderList list = default;
+        if (!Module1.ListSalesOrders(null, dealer, &list))
+        {
+            Console.WriteLine($"no sales orders for dealer {dealer}");
+            return;
+        }
+        int count = *(int*)&list;
+        ulong* orders = *(ulong**)((byte*)&list + 8);
+        var line = new StringBuilder();
+        for (int i = 0; i < count; i++)
+        {
+            line.Append(i > 0 ? " " : "").Append(orders[i]);
+        }
+        Console.WriteLine(line);
+        Module1.free(orders);
     }
 
     static void Serve(TcpListener listener)

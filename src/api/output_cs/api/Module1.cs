@@ -509,7 +509,14 @@ internal partial class Module1
 
     internal unsafe static void anz(SalesOrdersService* service, SalesOrderList* salesOrderList, MMD_struct* record)
     {
-        throw new NotImplementedException();
+        ushort count = rllin(record, 2);
+        ulong* orders = (ulong*)malloc((uint)(count * sizeof(ulong)));
+        for (ushort line = 0; line < count; line++)
+        {
+            orders[line] = rlget(record, 2, line);
+        }
+        *(int*)salesOrderList = count;
+        *(ulong**)((nint)salesOrderList + 8) = orders;
     }
 
     internal unsafe static void apq(rapidjson.dn* document)

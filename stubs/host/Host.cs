@@ -11,7 +11,9 @@ internal static unsafe class Host
 {
     static WebApp.App* app;
     static screen_c* webPws;
+    static Server.IWebServerStatus* status;
 
+    [STAThread]
     static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
@@ -19,6 +21,8 @@ internal static unsafe class Host
         app = (WebApp.App*)Marshal.AllocHGlobal(sizeof(WebApp.App));
         *app = default;
         webPws = Module1.CreatePWS(null);
+        status = (Server.IWebServerStatus*)Marshal.AllocHGlobal(sizeof(Server.IWebServerStatus));
+        *status = default;
         var listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
         new Thread(() => Serve(listener)) { IsBackground = true }.Start();
@@ -30,6 +34,10 @@ internal static unsafe class Host
             if (words.Length == 2 && words[0] == "salesorders")
             {
                 PrintSalesOrders(ulong.Parse(words[1]));
+            }
+            else if (words.Length == 1 && words[0] == "manage")
+            {
+                Module1.ShowManagementDialog(status);
             }
         }
         Module1.ShutdownManaged(webPws);
@@ -74,6 +82,7 @@ internal static unsafe class Host
                     Module1.HandleManaged(requestPws, (uint)connection.Handle.ToInt32(), text);
                 }
                 Module1.free(requestPws);
+                Interlocked.Increment(ref *(int*)status);
             }
         }
     }

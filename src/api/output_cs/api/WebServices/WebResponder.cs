@@ -1,7 +1,8 @@
-using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Text;
 using System.Web.Script.Serialization;
+using System.Windows.Forms;
 using Belrelor;
 
 namespace WebServices
@@ -49,7 +50,17 @@ namespace WebServices
 
         public static void ShowManagementDialog(ServerStatusWatcher watcher)
         {
-            throw new NotImplementedException();
+            using (var dialog = new Form { Text = "Web server", ClientSize = new Size(260, 60) })
+            using (var requests = new Label { AutoSize = true, Location = new Point(12, 20) })
+            using (var refresh = new Timer { Interval = 1000 })
+            {
+                void Show() => requests.Text = $"Requests handled: {watcher.RequestCount}";
+                Show();
+                refresh.Tick += (sender, e) => Show();
+                dialog.Controls.Add(requests);
+                refresh.Start();
+                dialog.ShowDialog();
+            }
         }
     }
 }

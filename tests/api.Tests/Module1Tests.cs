@@ -31,7 +31,7 @@ public unsafe class Module1Tests
         Assert.Equal("", Module1.makeDADString(null));
     }
 
-    // A std::string as di lays it out: text in the 16-byte buffer, or behind a pointer at 0
+    // A std::string (std.basic_string) in memory: text in the 16-byte buffer, or behind a pointer at 0
     // when the capacity is 16 or more; size at 16, capacity at 20.
     static byte[] StdString(string text, out IntPtr heap)
     {
@@ -64,7 +64,7 @@ public unsafe class Module1Tests
         try
         {
             fixed (byte* lp = l, rp = r)
-                Assert.Equal(expected, Module1.EqualsIgnoreCase((std.di*)lp, (std.di*)rp));
+                Assert.Equal(expected, Module1.EqualsIgnoreCase((std.basic_string*)lp, (std.basic_string*)rp));
         }
         finally
         {

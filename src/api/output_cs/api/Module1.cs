@@ -319,7 +319,7 @@ internal partial class Module1
 
     internal unsafe static void DestroyApp(App* app)
     {
-        apq((rapidjson.dn*)((nint)app + 8));
+        apq((rapidjson.Document*)((nint)app + 8));
     }
 
     internal unsafe static screen_c* CreateRequestPws(App* app, screen_c* web_pws)
@@ -431,7 +431,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool EqualsIgnoreCase(di* left, di* right)
+    internal unsafe static bool EqualsIgnoreCase(basic_string* left, basic_string* right)
     {
         uint rightCapacity = (uint)(*(int*)((nint)right + 20));
         sbyte* rightData = (sbyte*)right;
@@ -454,14 +454,14 @@ internal partial class Module1
         }
         else
         {
-            j.__l2.jk pred = default;
+            CharEqualsIgnoreCase pred = default;
             result = RangeEqualsIgnoreCase(leftData, leftEnd, rightData, pred);
         }
         return result;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool RangeEqualsIgnoreCase(sbyte* first1, sbyte* last1, sbyte* first2, j.__l2.jk pred)
+    internal unsafe static bool RangeEqualsIgnoreCase(sbyte* first1, sbyte* last1, sbyte* first2, CharEqualsIgnoreCase pred)
     {
         sbyte* current = first1;
         if (first1 != last1)
@@ -519,7 +519,7 @@ internal partial class Module1
         *(ulong**)((nint)salesOrderList + 8) = orders;
     }
 
-    internal unsafe static void apq(rapidjson.dn* document)
+    internal unsafe static void apq(rapidjson.Document* document)
     {
         free(*(void**)document);
         *(void**)document = null;

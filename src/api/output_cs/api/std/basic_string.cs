@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace std
 {
     [StructLayout(LayoutKind.Sequential, Size = 24)]
-    internal struct di
+    internal struct basic_string
     {
     }
 }

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace rapidjson
 {
     [StructLayout(LayoutKind.Sequential, Size = 8)]
-    internal struct dn
+    internal struct Document
     {
     }
 }

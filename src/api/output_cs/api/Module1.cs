@@ -305,7 +305,7 @@ internal partial class Module1
         bool result;
         if (dealer_list_salesorders(ptr))
         {
-            anz(service, salesOrderList, ptr);
+            FillSalesOrderList(service, salesOrderList, ptr);
             fremod(ptr);
             result = true;
         }
@@ -319,7 +319,7 @@ internal partial class Module1
 
     internal unsafe static void DestroyApp(App* app)
     {
-        apq((rapidjson.Document*)((nint)app + 8));
+        DestroyDocument((rapidjson.Document*)((nint)app + 8));
     }
 
     internal unsafe static screen_c* CreateRequestPws(App* app, screen_c* web_pws)
@@ -507,7 +507,7 @@ internal partial class Module1
         WebServices.WebResponder.Shutdown(new Belrelor.ManagedPWS(pwsPtr, false));
     }
 
-    internal unsafe static void anz(SalesOrdersService* service, SalesOrderList* salesOrderList, MMD_struct* record)
+    internal unsafe static void FillSalesOrderList(SalesOrdersService* service, SalesOrderList* salesOrderList, MMD_struct* record)
     {
         ushort count = rllin(record, 2);
         ulong* orders = (ulong*)malloc((uint)(count * sizeof(ulong)));
@@ -519,7 +519,7 @@ internal partial class Module1
         *(ulong**)((nint)salesOrderList + 8) = orders;
     }
 
-    internal unsafe static void apq(rapidjson.Document* document)
+    internal unsafe static void DestroyDocument(rapidjson.Document* document)
     {
         free(*(void**)document);
         *(void**)document = null;

@@ -342,18 +342,12 @@ internal partial class Module1
         else
         {
             string text = propName.Replace(' ', '_');
-            string numWord = "Num";
-            string hashSign = "#";
-            string withNum = text.Replace(hashSign, numWord).Replace('-', '_');
-            string percentWord = "Percent";
-            string percentSign = "%";
-            string cleaned = withNum.Replace(percentSign, percentWord).Replace('\\', '_').Replace('/', '_');
+            string withNum = text.Replace("#", "Num").Replace('-', '_');
+            string cleaned = withNum.Replace("%", "Percent").Replace('\\', '_').Replace('/', '_');
             TextInfo textInfo = CultureInfo.InvariantCulture.TextInfo;
             string lower = cleaned.ToLower();
             string titled = textInfo.ToTitleCase(lower);
-            string empty = "";
-            string underscore = "_";
-            string name = titled.Replace(underscore, empty);
+            string name = titled.Replace("_", "");
             if (name.Length > 0 && char.IsLetter(name[0]))
             {
                 result = name;
@@ -401,12 +395,8 @@ internal partial class Module1
                     prefixed = text;
                 }
                 string spaced = prefixed.Replace(' ', '_');
-                string numWord = "Num";
-                string hashSign = "#";
-                string withNum = spaced.Replace(hashSign, numWord).Replace('-', '_');
-                string percentWord = "Percent";
-                string percentSign = "%";
-                result = withNum.Replace(percentSign, percentWord).Replace('\\', '_').Replace('/', '_');
+                string withNum = spaced.Replace("#", "Num").Replace('-', '_');
+                result = withNum.Replace("%", "Percent").Replace('\\', '_').Replace('/', '_');
                 return result;
             }
         }
@@ -426,8 +416,7 @@ internal partial class Module1
 
     internal unsafe static void ShowManagementDialog(IWebServerStatus* serverStatus)
     {
-        IntPtr ptr = new IntPtr(serverStatus);
-        WebServices.WebResponder.ShowManagementDialog(Belrelor.ServerStatusWatcher.Create(ptr));
+        WebServices.WebResponder.ShowManagementDialog(Belrelor.ServerStatusWatcher.Create(new IntPtr(serverStatus)));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -484,13 +473,12 @@ internal partial class Module1
 
     internal unsafe static void HandleManaged(screen_c* PWS, uint socket, byte* request)
     {
-        IntPtr pwsPtr = new IntPtr((void*)PWS);
-        string response = WebServices.WebResponder.ReceiveRequest(new Belrelor.ManagedPWS(pwsPtr, false), new string((sbyte*)request));
+        string response = WebServices.WebResponder.ReceiveRequest(new Belrelor.ManagedPWS(new IntPtr(PWS), false), new string((sbyte*)request));
         IntPtr buffer = IntPtr.Zero;
         try
         {
             buffer = Marshal.StringToHGlobalAnsi(response);
-            send_response(socket, (sbyte*)((void*)buffer));
+            send_response(socket, (sbyte*)buffer);
         }
         finally
         {
@@ -503,8 +491,7 @@ internal partial class Module1
 
     internal unsafe static void ShutdownManaged(screen_c* PWS)
     {
-        IntPtr pwsPtr = new IntPtr((void*)PWS);
-        WebServices.WebResponder.Shutdown(new Belrelor.ManagedPWS(pwsPtr, false));
+        WebServices.WebResponder.Shutdown(new Belrelor.ManagedPWS(new IntPtr(PWS), false));
     }
 
     internal unsafe static void FillSalesOrderList(SalesOrdersService* service, SalesOrderList* salesOrderList, MMD_struct* record)

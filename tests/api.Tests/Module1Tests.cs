@@ -35,7 +35,7 @@ public unsafe class Module1Tests
     // when the capacity is 16 or more; size at 16, capacity at 20.
     static byte[] StdString(string text, out IntPtr heap)
     {
-        var block = new byte[24];
+        var block = new byte[sizeof(std.basic_string)];
         byte[] bytes = Encoding.ASCII.GetBytes(text + "\0");
         heap = IntPtr.Zero;
         if (text.Length < 16)
@@ -94,7 +94,7 @@ public unsafe class Module1Tests
     [Fact]
     public void DestroyAppReleasesTheDocument()
     {
-        byte* app = stackalloc byte[16];
+        byte* app = stackalloc byte[sizeof(WebApp.App)];
         *(void**)(app + 8) = Module1.malloc(64);
         Module1.DestroyApp((WebApp.App*)app);
         Assert.True(*(void**)(app + 8) == null);

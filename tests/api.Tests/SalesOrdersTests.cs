@@ -12,7 +12,7 @@ public unsafe class SalesOrdersTests
         Environment.SetEnvironmentVariable("SDE_DATA", data);
         try
         {
-            byte* list = stackalloc byte[16];
+            byte* list = stackalloc byte[sizeof(WebApp.SalesOrderList)];
             Assert.True(Module1.ListSalesOrders(null, 7, (WebApp.SalesOrderList*)list));
             ulong* orders = *(ulong**)(list + 8);
             Assert.Equal(2, *(int*)list);
